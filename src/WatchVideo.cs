@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class WatchVideo : MonoBehaviour {
+
+	/// <summary>
+	/// Reacts to the press-down edge only.
+	/// </summary>
+	void OnPress(bool pressed){
+		if(pressed){
+
+		}
+	}
+}
