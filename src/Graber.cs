@@ -1,0 +1,57 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// On the crane's hook: grabs the nearest crate within reach.
+/// </summary>
+public class Graber : MonoBehaviour
+{
+	public CraneControl crane;
+	public float grabRange = 3.0f;
+
+	[HideInInspector]
+	public bool grabbed;
+	[HideInInspector]
+	public bool canGrab;
+
+	PaletaBehaviour crate;
+
+	void Update()
+	{
+		canGrab = NearestCrate() != null;
+	}
+
+	// Crates are on layer 28, as PaletaBehaviour finds collectors on layer 27.
+	PaletaBehaviour NearestCrate()
+	{
+		PaletaBehaviour nearest = null;
+		float nearestDistance = float.PositiveInfinity;
+		foreach (Collider c in Physics.OverlapSphere(transform.position, grabRange, 1 << 28))
+		{
+			float dist = Vector3.Distance(transform.position, c.transform.position);
+			if (dist < nearestDistance && c.GetComponent<PaletaBehaviour>() != null)
+			{
+				nearestDistance = dist;
+				nearest = c.GetComponent<PaletaBehaviour>();
+			}
+		}
+		return nearest;
+	}
+
+	public void Grab()
+	{
+		crate = NearestCrate();
+		if (crate == null) return;
+		crate.GetComponent<ConfigurableJoint>().connectedBody = crane.realHook;
+		crate.GrabMe();
+		grabbed = true;
+	}
+
+	public IEnumerator Release()
+	{
+		crate.ReleaseMe();
+		crate.GetComponent<ConfigurableJoint>().connectedBody = null;
+		yield return new WaitForSeconds(0.5f);
+		grabbed = false;
+	}
+}
