@@ -462,11 +462,22 @@ public class GUIController : SingletonBehaviour<GUIController>
             switch (result)
             {
                 case MNDialogResult.YES:
+                    BuyProduct(PluginsConfiguration.ShopItems.unlockLevel);
                     break;
                 case MNDialogResult.NO:
                     Debug.Log("Nobuttonpressed");
                     break;
             }
+        });
+    }
+
+    // A paid product is consumed at once.
+    void BuyProduct(PluginsConfiguration.ShopItems product)
+    {
+        Billing.Purchase(PluginsConfiguration.shopProductsAndroid[product], delegate (bool paid, string productId)
+        {
+            if (paid)
+                ShopController.instance.ConsumeProduct(productId);
         });
     }
 
@@ -705,14 +716,19 @@ public class GUIController : SingletonBehaviour<GUIController>
         adForContinue = false;
     }
 
+    VoidDelegate backFromMoreGames;
+
     public void ShowMoreGames()
     {
-
+        panelMoreGames.SetActive(true);
+        backFromMoreGames = backAction;
+        backAction = CloseMoreGames;
     }
 
     public void CloseMoreGames()
     {
-       
+        panelMoreGames.SetActive(false);
+        backAction = backFromMoreGames;
     }
 
     public void SharingReplay()
@@ -792,6 +808,7 @@ public class GUIController : SingletonBehaviour<GUIController>
             switch (result)
             {
                 case MNDialogResult.YES:
+                BuyProduct(PluginsConfiguration.ShopItems.protection);
                 break;
                 case MNDialogResult.NO:
                 Debug.Log("Nobuttonpressed");
@@ -810,6 +827,8 @@ public class GUIController : SingletonBehaviour<GUIController>
 
     public void ShowAdForContinue()
     {
+        if (!AdsManager.instance.ShowVideo())
+            VideoNotAvailable(true);
     }
    
     public void ResumeFromContinue()

@@ -56,7 +56,7 @@ public class SelectModeButton : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Resolves the same product mapping as OnPress; the result is only held locally.
+	/// Resolves the same product mapping as OnPress and buys that product from the store.
 	/// </summary>
 	private void BuyProduct(){
 		PluginsConfiguration.ShopItems? product = null;
@@ -71,6 +71,7 @@ public class SelectModeButton : MonoBehaviour {
 			product = PluginsConfiguration.ShopItems.modeBaby;
 			break;
 		}
+		if(product.HasValue) Billing.Purchase(PluginsConfiguration.shopProductsAndroid[product.Value], OnModePurchaseSucceded);
 	}
 
 	/// <summary>

@@ -35,6 +35,7 @@ public class ShopButtons : MonoBehaviour {
 	}
 	
 	private void BuyProduct(){
+		Billing.Purchase(PluginsConfiguration.shopProductsAndroid[product], OnPurchaseCompleted);
 	}
 
 	/// <summary>

@@ -11,7 +11,7 @@ public class ShopController : SingletonBehaviour<ShopController> {
 	}
 
 	public void RestorePurchases() {
-
+		Billing.RestorePurchases(RestorePurchasesCompleted);
 	}
 
 	/// <summary>

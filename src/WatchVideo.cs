@@ -7,7 +7,7 @@ public class WatchVideo : MonoBehaviour {
 	/// </summary>
 	void OnPress(bool pressed){
 		if(pressed){
-
+			if(!AdsManager.instance.ShowVideo()) SingletonBehaviour<GUIController>.instance.VideoNotAvailable();
 		}
 	}
 }
