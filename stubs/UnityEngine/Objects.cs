@@ -172,9 +172,10 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		/// <summary>Calls the named method, public or not, on every script of this object, as Unity's messages do.</summary>
+		/// <summary>Calls the named method, public or not, on every script of this object, as Unity's messages do; none reach an inactive object.</summary>
 		public void SendMessage(string methodName, object value = null)
 		{
+			if (!activeInHierarchy) return;
 			foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToArray())
 				mb.Call(methodName, value);
 		}
