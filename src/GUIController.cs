@@ -649,6 +649,7 @@ public class GUIController : SingletonBehaviour<GUIController>
         craneMinimapa.SetActive(false);
         obroty.SetActive(true);
         panelGame.SetActive(true);
+        TouchSteering.instance.enabled = true;
 
         if(GameManager.instance.currentLevel == 0)
         {

@@ -16,6 +16,17 @@ public class Graber : MonoBehaviour
 
 	PaletaBehaviour crate;
 
+	void Awake()
+	{
+		GameManager.OnGameStart += OnGameStart;
+	}
+
+	// Each game's crates start loose.
+	void OnGameStart()
+	{
+		grabbed = false;
+	}
+
 	void Update()
 	{
 		canGrab = NearestCrate() != null;

@@ -67,6 +67,9 @@ public class PaletaBehaviour : MonoBehaviour
 	public void ResetCrate()
 	{
 		imPicked = false;
+		added = false;
+		crateRenderer.gameObject.SetActive(true);
+		pointerParticle.SetActive(true);
 		myJoint.connectedBody = null;
 		rigidbody.drag = 0.0f;
 		rigidbody.angularDrag = 0.05f;

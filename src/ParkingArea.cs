@@ -81,6 +81,8 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
 
         vehicle = VehicleManager.instance.currentVehicle;
 
+        // The last game may have left its spot hidden; shown again so the lookup by tag finds it.
+        if (parkingAreaCenter != null) parkingAreaCenter.gameObject.SetActive(true);
         parkingAreaCenter = GameObject.FindGameObjectWithTag(TagManager.parkingArea).transform;
         
         if(VehicleManager.instance.vehicleType == VehicleManager.VehicleTypes.boats || VehicleManager.instance.vehicleType == VehicleManager.VehicleTypes.cars)
@@ -116,6 +118,10 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
             palety.Add(paletas);
         }
 
+        checkpointIdx = 0;
+        for (int i = 0; i < checkpoints.Count; i++)
+            checkpoints[i].gameObject.SetActive(i == 0);
+
         totalCrateAmount = crates.Count;
         collectedCrates = 0;
         additionalCrates = GameManager.instance.gameLevels[GameManager.instance.currentLevel]
@@ -149,9 +155,9 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
     }
     public void BackOneCheckpoint()
     {
-        // Once parking is unlocked the index equals the count, so pre-decrementing lands on the
-        // last checkpoint.
-        if (canPark) checkpoints[--checkpointIdx].gameObject.SetActive(true); 
+        // Once every checkpoint is passed the index equals the count, so pre-decrementing lands on
+        // the last checkpoint.
+        if (canPark && checkpointIdx == checkpoints.Count) checkpoints[--checkpointIdx].gameObject.SetActive(true); 
         else
         {
             checkpoints[checkpointIdx].gameObject.SetActive(false);
