@@ -292,7 +292,7 @@ public class Scene
 		Dictionary<SettingsButtons.SettingsButtonTypes, SettingsButtons> settings = new Dictionary<SettingsButtons.SettingsButtonTypes, SettingsButtons>();
 		foreach (SettingsButtons.SettingsButtonTypes type in Enum.GetValues(typeof(SettingsButtons.SettingsButtonTypes)))
 		{
-			string name = char.ToUpper(type.ToString()[0]) + type.ToString().Substring(1);
+			string name = Title(type);
 			settings[type] = Button(name, c).AddComponent<SettingsButtons>();
 			settings[type].button = type;
 			settings[type].buttonSprite = Make<UISprite>(name + "Lit", settings[type].gameObject);
@@ -305,7 +305,7 @@ public class Scene
 
 		gui.panelShop = Panel("ShopPanel", uiRoot, out c);
 		foreach (PluginsConfiguration.ShopItems product in Enum.GetValues(typeof(PluginsConfiguration.ShopItems)))
-			Button("Buy" + product, c).AddComponent<ShopButtons>().product = product;
+			Button("Buy" + Title(product), c).AddComponent<ShopButtons>().product = product;
 		Button("Restore", c, gui.RestorePruchases);
 		Button("ShopBack", c, gui.LeaveShop);
 
@@ -367,6 +367,11 @@ public class Scene
 		BuildTutorial(gui);
 	}
 
+	static string Title(object name)
+	{
+		return char.ToUpper(name.ToString()[0]) + name.ToString().Substring(1);
+	}
+
 	void Twins(Dictionary<SettingsButtons.SettingsButtonTypes, SettingsButtons> settings, params SettingsButtons.SettingsButtonTypes[] group)
 	{
 		foreach (SettingsButtons.SettingsButtonTypes type in group)
@@ -397,7 +402,7 @@ public class Scene
 
 		gui.obroty = Make("CameraButtons", c);
 		foreach (CameraButtons.CameraButtonTypes type in Enum.GetValues(typeof(CameraButtons.CameraButtonTypes)))
-			Button("Camera" + type, gui.obroty).AddComponent<CameraButtons>().button = type;
+			Button("Camera" + Title(type), gui.obroty).AddComponent<CameraButtons>().button = type;
 
 		gui.minimapa = Make("Minimap", c);
 		parking.minimap = gui.minimapa.AddComponent<Map>();
