@@ -126,7 +126,6 @@ namespace UnityEngine
 		public int layer;
 		public bool activeSelf { get; internal set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 
 		internal GameObject(string name, bool active)
