@@ -39,11 +39,12 @@ public class Graber : MonoBehaviour
 		float nearestDistance = float.PositiveInfinity;
 		foreach (Collider c in Physics.OverlapSphere(transform.position, grabRange, 1 << 28))
 		{
+			PaletaBehaviour found = c.GetComponent<PaletaBehaviour>();
 			float dist = Vector3.Distance(transform.position, c.transform.position);
-			if (dist < nearestDistance && c.GetComponent<PaletaBehaviour>() != null)
+			if (dist < nearestDistance && found != null)
 			{
 				nearestDistance = dist;
-				nearest = c.GetComponent<PaletaBehaviour>();
+				nearest = found;
 			}
 		}
 		return nearest;

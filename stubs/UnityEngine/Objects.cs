@@ -436,11 +436,18 @@ namespace UnityEngine
 				if (child.gameObject.activeSelf) Activate(child.gameObject, on);
 		}
 
-		static void Each(string message)
+		/// <summary>Enabled scripts of active objects, each checked as it is reached, so one turned off earlier in a phase is skipped.</summary>
+		static IEnumerable<MonoBehaviour> Live()
 		{
 			foreach (GameObject go in objects.ToArray())
 				foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
-					if (mb.started && mb.enabled && go.activeInHierarchy && !mb.destroyed) mb.Call(message);
+					if (mb.enabled && go.activeInHierarchy && !mb.destroyed) yield return mb;
+		}
+
+		static void Each(string message)
+		{
+			foreach (MonoBehaviour mb in Live())
+				if (mb.started) mb.Call(message);
 		}
 
 		internal static void Resume(Timer step)
@@ -466,9 +473,8 @@ namespace UnityEngine
 			Time.frameDeltaTime = FrameStep * Time.timeScale;
 			Time.time += Time.frameDeltaTime;
 
-			foreach (GameObject go in objects.ToArray())
-				foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
-					if (!mb.started && mb.enabled && go.activeInHierarchy && !mb.destroyed) { mb.started = true; mb.Call("Start"); }
+			foreach (MonoBehaviour mb in Live())
+				if (!mb.started) { mb.started = true; mb.Call("Start"); }
 
 			if (Time.timeScale > 0)
 			{
