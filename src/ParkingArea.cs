@@ -155,9 +155,9 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
     }
     public void BackOneCheckpoint()
     {
-        // Once every checkpoint is passed the index equals the count, so pre-decrementing lands on
-        // the last checkpoint.
-        if (canPark && checkpointIdx == checkpoints.Count) checkpoints[--checkpointIdx].gameObject.SetActive(true); 
+        // Once parking is unlocked the index equals the count, so pre-decrementing lands on the
+        // last checkpoint.
+        if (canPark) checkpoints[--checkpointIdx].gameObject.SetActive(true); 
         else
         {
             checkpoints[checkpointIdx].gameObject.SetActive(false);
@@ -177,14 +177,16 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
         if (vehicle == null) return;
 
         // Additional crates are extra, so only the total minus the additional count is required.
-        // Zero required unlocks parking at once.
-        if (collectedCrates >= totalCrateAmount - additionalCrates)
+        // Zero required unlocks parking at once. Only cars and boats park by crates; choppers and
+        // planes park after their last checkpoint.
+        bool byCrates = VehicleManager.instance.vehicleType == VehicleManager.VehicleTypes.boats || VehicleManager.instance.vehicleType == VehicleManager.VehicleTypes.cars;
+        if (byCrates && collectedCrates >= totalCrateAmount - additionalCrates)
         {
             canPark = true;
             minimap.ShowParkingArea();
             parkingAreaCenter.gameObject.SetActive(true);
         }
-        else
+        else if (byCrates)
         {
             canPark = false;
             parkingAreaCenter.gameObject.SetActive(false);

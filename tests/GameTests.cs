@@ -302,20 +302,26 @@ public class GameTests
 	[Fact]
 	public void CheckpointsStepBackAtTheEndsAndPassThroughWins()
 	{
+		// Level 0 has a crate to collect, which a chopper cannot: its checkpoints alone open the spot.
 		PlayerPrefs.SetInt("ProtectionFromMode" + GameManager.GameModes.fun, 9);
-		StartLevel(1, GameManager.GameModes.fun, 2);
+		StartLevel(1, GameManager.GameModes.fun, 0);
 		ParkingArea parking = ParkingArea.instance;
-		Run("hit Chopper Wall2", "wait 50", "Continue");
+		Run("hit Chopper Wall0", "wait 50", "Continue");
 		Assert.Equal(0, parking.checkpointIdx);
 		Assert.True(Shown("Checkpoint1"));
 
-		Run("enter Chopper Checkpoint1", "enter Chopper Checkpoint2", "enter Chopper Checkpoint3");
+		Run("enter Chopper Checkpoint1", "enter Chopper Checkpoint2", "enter Chopper ParkingSpot0");
+		Assert.False(game.gameEnded);
+		Run("enter Chopper Checkpoint3");
 		Assert.Equal(3, parking.checkpointIdx);
-		Run("hit Chopper Wall2", "wait 50", "Continue");
+		Assert.True(parking.canPark && Shown("ParkingSpot0"));
+		Run("hit Chopper Wall0", "wait 50", "Continue");
 		Assert.Equal(2, parking.checkpointIdx);
-		Assert.True(Shown("Checkpoint3"));
+		Assert.True(Shown("Checkpoint3") && !parking.canPark);
+		Run("enter Chopper ParkingSpot0");
+		Assert.False(game.gameEnded);
 
-		Run("enter Chopper ParkingSpot2");
+		Run("enter Chopper Checkpoint3", "enter Chopper ParkingSpot0");
 		Assert.True(game.gameEnded && game.win);
 	}
 
