@@ -3,6 +3,7 @@
 // and turns a player's input lines into presses, keys, physics reports and dialog answers.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -13,6 +14,7 @@ public class Scene
 	public readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
 	/// <summary>What the scene binds each button's click to (NGUI's button events).</summary>
 	public readonly Dictionary<GameObject, Action> clicks = new Dictionary<GameObject, Action>();
+	readonly List<GameObject> buttons = new List<GameObject>();
 	public GameObject uiRoot;
 	List<GameObject> roots = new List<GameObject>();
 
@@ -39,6 +41,7 @@ public class Scene
 	GameObject Button(string name, GameObject parent, Action click = null)
 	{
 		GameObject button = Make(name, parent);
+		buttons.Add(button);
 		if (click != null) clicks[button] = click;
 		return button;
 	}
@@ -476,6 +479,13 @@ public class Scene
 				Host.RunFrames(int.Parse(words[2]));
 				Host.ReleaseKey(key);
 				return;
+			case "drag":
+				// A finger dragging across the object, as NGUI reports it
+				if (Press(words[1], null)) named[words[1]].SendMessage("OnDrag", new Vector2(Number(words[2]), 0));
+				break;
+			case "tilt":
+				Input.acceleration = new Vector3(Number(words[1]), Number(words[2]), 0);
+				break;
 			case "down":
 				Press(rest, true);
 				break;
@@ -508,21 +518,24 @@ public class Scene
 		Host.RunFrames(1);
 	}
 
-	/// <summary>Presses or releases an object on screen, as NGUI does; false when it is not shown.</summary>
-	bool Press(string name, bool pressed)
+	/// <summary>Presses or releases an object on screen, as NGUI does (null: neither); false when it is not shown.</summary>
+	bool Press(string name, bool? pressed)
 	{
 		GameObject target;
 		if (!named.TryGetValue(name, out target) || !target.activeInHierarchy)
 		{
-			if (pressed) Console.WriteLine(name + " is not on screen");
+			if (pressed != false) Console.WriteLine(name + " is not on screen");
 			return false;
 		}
-		if (pressed) UICamera.selectedObject = target;
-		target.SendMessage("OnPress", pressed);
+		if (pressed == true) UICamera.selectedObject = target;
+		if (pressed != null) target.SendMessage("OnPress", pressed.Value);
 		return true;
 	}
 
-	/// <summary>What the player sees: panels, shown labels, lit stars and sprites, locks and an open dialog.</summary>
+	static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
+
+	/// <summary>What the player sees: panels, shown labels, lit stars and sprites, locks, an open dialog, the buttons
+	/// shown, and in a game the vehicle, the camera and the crane.</summary>
 	public string Describe()
 	{
 		StringBuilder text = new StringBuilder();
@@ -536,6 +549,20 @@ public class Scene
 		Line(text, "Lit", string.Join(", ", uiRoot.GetComponentsInChildren<UISprite>().Where(s => s.enabled && s.name.EndsWith("Lit")).Select(s => s.name)));
 		Line(text, "Locked", string.Join(", ", stars.Where(locked).Select(s => s.parent.parent.name)));
 		Line(text, "Dialog", NativeDevice.openDialog);
+		Line(text, "Buttons", string.Join(", ", buttons.Where(b => b.activeInHierarchy).Select(b => b.name)));
+		if (GameManager.instance.inGame)
+		{
+			BaseVehicle vehicle = VehicleManager.instance.currentVehicle;
+			Line(text, "World", string.Format("{0} at {1}, heading {2:F0}, speed {3:F1}; camera at {4}", vehicle.name,
+				vehicle.transform.position, vehicle.transform.rotation.eulerAngles.y, vehicle.speed, VehicleManager.instance.playerCamera.transform.position));
+		}
+		if (named["CraneControls"].activeInHierarchy)
+		{
+			CarControl truck = named["Truck"].GetComponent<CarControl>();
+			Line(text, "Crane", string.Format("turn {0:F0}, boom {1:F3}, sections {2}, {3}", truck.crane.rotatitingPart.targetRotation.eulerAngles.y,
+				truck.crane.upDownPart.targetRotation.z, string.Join(" ", truck.crane.craneParts.Select(p => p.targetPosition.x.ToString("F2"))),
+				truck.grabber.grabbed ? "holding a crate" : "hook empty"));
+		}
 		return text.ToString();
 	}
 

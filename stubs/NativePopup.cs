@@ -1,7 +1,6 @@
 // A stand-in of the rest of the native-popup plugin and of the device's dialogs, not the plugin:
-// a dialog is printed and waits for the host's answer, which reaches the popup as the device's
-// callback (onPopUpCallBack) would.
-using System;
+// a dialog stays open, shown by the host, and waits for the host's answer, which reaches the popup
+// as the device's callback (onPopUpCallBack) would.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -89,7 +88,6 @@ public static class NativeDevice
 	public static void Show(string title, string message, string buttons)
 	{
 		openDialog = title + " | " + message + " [" + buttons + "]";
-		Console.WriteLine("Dialog: " + openDialog);
 	}
 
 	/// <summary>The player's answer to the open dialog: yes is the first button (index "0").</summary>

@@ -91,8 +91,7 @@ public class MenuTests
 		Run("key Escape 1", "SelectTruck", "Level01");
 		Assert.True(Shown("SteeringWheel") && !Shown("TurnButtons"));
 		Assert.True(At("Pedals").localPosition.x < 0);
-		scene.named["SteeringWheel"].SendMessage("OnDrag", new Vector2(-45, 0));
-		Run("wait 120");
+		Run("drag SteeringWheel -45", "wait 120");
 		Assert.InRange(TouchSteering.instance.headingPointOffset.x, -0.55f, -0.45f);
 		Run("Pause", "PauseSettings", "RightHanded");
 		Assert.True(At("Pedals").localPosition.x > 0);
