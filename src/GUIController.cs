@@ -68,6 +68,8 @@ public class GUIController : SingletonBehaviour<GUIController>
     // Handle a back button on a phone or an ESC key for desktop
     delegate void VoidDelegate();
     VoidDelegate backAction;
+    // What back did on the screen that opened the shop or settings
+    VoidDelegate backFromShop, backFromSettings;
 
     bool inCraneMode = false;
     bool showingCrateInfo = false;
@@ -310,6 +312,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		panelShop.SetActive(true);
         AnimatePanel(panelShop);
 
+		backFromShop = backAction;
 		backAction = LeaveShop;
     }
 
@@ -322,6 +325,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		panelShop.SetActive(false);
         currentMenu.SetActive(true);
         AnimatePanel(currentMenu);
+		backAction = backFromShop;
 	}
 
     public void EnterSettings() // We open up the settings panel
@@ -330,6 +334,7 @@ public class GUIController : SingletonBehaviour<GUIController>
         panelSettings.SetActive(true);
         AnimatePanel(panelSettings);
 
+        backFromSettings = backAction;
         backAction = LeaveSettings;
     }
 
@@ -338,6 +343,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		DisableAll();
 		currentMenu.SetActive(true);
         AnimatePanel(currentMenu);
+		backAction = backFromSettings;
 	}
 
     public void EnterLevels() // We open up the level select panel
@@ -789,7 +795,7 @@ public class GUIController : SingletonBehaviour<GUIController>
             GameManager.instance.crashProtectionsFromMode--;
             GameManager.instance.ResumeFromContinue();
         }
-        else if (GameManager.instance.crashProtectionBought)
+        else if (GameManager.instance.crashProtectionsFromMode == -1 || GameManager.instance.crashProtectionBought)
         {
             GameManager.instance.ResumeFromContinue();
         }

@@ -21,6 +21,11 @@ public class Graber : MonoBehaviour
 		GameManager.OnGameStart += OnGameStart;
 	}
 
+	void OnDestroy()
+	{
+		GameManager.OnGameStart -= OnGameStart;
+	}
+
 	// Each game's crates start loose.
 	void OnGameStart()
 	{

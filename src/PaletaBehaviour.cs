@@ -132,11 +132,6 @@ public class PaletaBehaviour : MonoBehaviour
 		}
 
 		crateRenderer.material.SetColor("_TintColor", renderColor); 
-
-		// Pulls the crate back upright in proportion to its tilt and damps the spin. Acceleration
-		// mode ignores mass, so the 25 and 5 gains behave the same for any crate weight.
-		rigidbody.AddTorque(-Vector3.Cross(Vector3.up, transform.up) * 25.0f - 
-		                         rigidbody.angularVelocity * 5.0f, ForceMode.Acceleration);
 	
 		if(imPicked)
 		{
@@ -263,6 +258,12 @@ public class PaletaBehaviour : MonoBehaviour
 
 	void FixedUpdate()
 	{
+		// Once a physics step, so the pull does not depend on the frame rate.
+		// Pulls the crate back upright in proportion to its tilt and damps the spin. Acceleration
+		// mode ignores mass, so the 25 and 5 gains behave the same for any crate weight.
+		rigidbody.AddTorque(-Vector3.Cross(Vector3.up, transform.up) * 25.0f - 
+		                         rigidbody.angularVelocity * 5.0f, ForceMode.Acceleration);
+
 		if(imPicked && nearestCollector != null)
 		{
 			rigidbody.MoveRotation(

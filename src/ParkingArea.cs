@@ -138,6 +138,11 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
     {
         enabled = false;
     }
+    void OnDestroy()
+    {
+        GameManager.OnGameStart -= OnGameStart;
+        GameManager.OnGameEnd -= OnGameEnd;
+    }
     public bool TryToCheckPoint(Transform checkpoint)
     {
         if (checkpoints[checkpointIdx] == checkpoint)

@@ -23,6 +23,11 @@ public class Timer : MonoBehaviour
 		GameManager.OnGameStart += OnGameStart;
 	}
 
+	void OnDestroy()
+	{
+		GameManager.OnGameStart -= OnGameStart;
+	}
+
 	void Start()
 	{
 		GUIController.instance.timer = this;

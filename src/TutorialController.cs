@@ -9,6 +9,11 @@ public class TutorialController: MonoBehaviour {
 		GameManager.OnGameStart += StartTutorial;
 	}
 
+	// The event is static and outlives this object.
+	void OnDestroy() {
+		GameManager.OnGameStart -= StartTutorial;
+	}
+
 	void StartTutorial() {
 		// The tutorial runs only on level 0. Other levels leave the panels untouched.
 		if (SingletonBehaviour<GameManager>.instance.currentLevel != 0) {

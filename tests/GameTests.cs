@@ -346,6 +346,12 @@ public class GameTests
 		Assert.True(Shown("05tutorial - parking"));
 		Run("TutorialParkingOk", "ParkingHint");
 		Assert.True(!Shown("05tutorial - parking") && Shown("06tutorial - parking start"));
+
+		// A tutorial destroyed with its scene no longer answers the next game's start.
+		UnityEngine.Object.Destroy(new GameObject("UnloadedTutorial").AddComponent<TutorialController>().gameObject);
+		Run("wait 1");
+		StartLevel(0, GameManager.GameModes.normal, 0);
+		Assert.True(Shown("01tutorial - welcome"));
 	}
 
 	[Fact]

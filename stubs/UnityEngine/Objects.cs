@@ -37,16 +37,24 @@ namespace UnityEngine
 				foreach (Transform child in go.transform.children.ToArray()) DestroyImmediate(child.gameObject);
 				go.transform.SetParentRaw(null);
 				Host.objects.Remove(go);
-				foreach (Component c in go.components) c.destroyed = true;
+				foreach (Component c in go.components) { OnDestroy(c); c.destroyed = true; }
 			}
 			else
 			{
 				Component c = (Component)o;
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && mb.enabledCalled) { mb.enabledCalled = false; mb.Call("OnDisable"); }
+				OnDestroy(c);
 				c.gameObject.components.Remove(c);
 			}
 			o.destroyed = true;
+		}
+
+		// Scripts that were awoken hear of their end.
+		static void OnDestroy(Component c)
+		{
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb != null && mb.awoken) mb.Call("OnDestroy");
 		}
 
 		public static void DontDestroyOnLoad(Object o) { }
