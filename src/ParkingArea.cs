@@ -23,13 +23,13 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
 
     public float minPosition = 0.5f;
     public float maxPosition = 6;
-    private float a;
-    private float b;
+    private float distanceSlope;
+    private float distanceIntercept;
 
     public float minAngle = 3;
     public float maxAngle = 14;
-    private float aa;
-    private float bb;
+    private float angleSlope;
+    private float angleIntercept;
 
     public float winningAcc = 75;
 
@@ -58,13 +58,14 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
     private void Awake()
     {
         // Distance maps linearly to a 0–100 score: minPosition gives 100 and maxPosition gives 0.
-        // With 0.5 and 6, a ≈ -18.18 and b ≈ 109.09, so 3 units scores about 54.
-        a = 100f / (minPosition - maxPosition);
-        b = -(a * maxPosition);
+        // With 0.5 and 6, the slope is about -18.18 and the intercept about 109.09, so 3 units
+        // scores about 54.
+        distanceSlope = 100f / (minPosition - maxPosition);
+        distanceIntercept = -(distanceSlope * maxPosition);
         // Angle maps the other way and acts as a penalty: minAngle gives 0 and maxAngle gives 100.
         // With 3 and 14, 8.5 degrees gives 50.
-        aa = 100f / (maxAngle - minAngle);
-        bb = -(aa * minAngle);
+        angleSlope = 100f / (maxAngle - minAngle);
+        angleIntercept = -(angleSlope * minAngle);
 
         if (parkingAreaType != ParkingAreaTypes.collider) playerInParkingArea = true;
 
@@ -205,8 +206,8 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
             distance = Vector3.Distance(carPosition, areaPosition);
             angle = Vector3.Angle(vehicle.transform.forward, parkingAreaCenter.forward);
 
-            distanceAcc = Mathf.Clamp((int)((a * distance) + b), 0, 100);
-            angleAcc = Mathf.Clamp((int)((aa * angle) + bb), 0, 100);
+            distanceAcc = Mathf.Clamp((int)((distanceSlope * distance) + distanceIntercept), 0, 100);
+            angleAcc = Mathf.Clamp((int)((angleSlope * angle) + angleIntercept), 0, 100);
             // The angle penalty is subtracted from the distance score, so 54 − 50 leaves 4. A
             // perfect heading is needed for a full score.
             totalAcc = Mathf.Clamp(distanceAcc - angleAcc, 0, 100);
