@@ -64,7 +64,7 @@ public class CraneMiminapController : MonoBehaviour {
         crane.transform.localRotation = Quaternion.Euler(0,0,-craneControl.rotatitingPart.transform.localRotation.eulerAngles.y);
         // For a hook 10 units from the crane, the arm scales to about 0.06024 * 10 + 0.4225 ≈
         // 1.025.
-        craneArm.transform.localScale = new Vector3(1.0f, 0.06024f * Vector3.Distance(craneControl.hook.transform.position, craneControl.transform.position) + 0.42247912f , 1);
+        craneArm.transform.localScale = new Vector3(1.0f, 0.06024f * Vector3.Distance(craneControl.hook.position, craneControl.transform.position) + 0.42247912f , 1);
 
         // The loop below indexes both lists by i, so markers are placed only while the lists match
         // in length.

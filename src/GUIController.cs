@@ -115,7 +115,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 
         // Each level entry is expected to have its second child hold "Label - score", "Lock" and
         // "Stars"; a missing child throws here.
-        foreach (Transform child in levelGrid.transform) // Make setup for all levels via transform
+        foreach (Transform child in levelGrid) // Make setup for all levels via transform
         {
             Level level = new Level();
             level.parent = child.gameObject;
@@ -582,9 +582,9 @@ public class GUIController : SingletonBehaviour<GUIController>
             summaryScore.text = GameManager.instance.levelScores[GameManager.instance.selectedCar][GameManager.instance.currentLevel].ToString();
             // Times show as mm:ss from whole seconds; 125 seconds gives "02:05". Minutes past 59
             // wrap, since TimeSpan.Minutes is only the minutes part.
-            summaryBestTime.text = System.TimeSpan.FromSeconds((double)GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds((double)GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Seconds.ToString("00");
-            summaryTime.text = System.TimeSpan.FromSeconds((double)timer.guiTime).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds((double)timer.guiTime).Seconds.ToString("00");
-            summaryTargetTime.text = System.TimeSpan.FromSeconds((double)GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds((double)GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Seconds.ToString("00");
+            summaryBestTime.text = System.TimeSpan.FromSeconds(GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds(GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Seconds.ToString("00");
+            summaryTime.text = System.TimeSpan.FromSeconds(timer.guiTime).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds(timer.guiTime).Seconds.ToString("00");
+            summaryTargetTime.text = System.TimeSpan.FromSeconds(GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds(GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Seconds.ToString("00");
 
             summaryLevel.text = "MISSION " + GameManager.instance.currentLevel;
 
@@ -603,8 +603,8 @@ public class GUIController : SingletonBehaviour<GUIController>
         else
         {
             currentMenu = panelSummaryFailed;
-            summaryFailedBestTime.text = System.TimeSpan.FromSeconds((double)GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds((double)GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Seconds.ToString("00");
-            summaryFailedTargetTime.text = System.TimeSpan.FromSeconds((double)GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds((double)GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Seconds.ToString("00");
+            summaryFailedBestTime.text = System.TimeSpan.FromSeconds(GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds(GameManager.instance.levelTimes[GameManager.instance.selectedCar][GameManager.instance.currentLevel]).Seconds.ToString("00");
+            summaryFailedTargetTime.text = System.TimeSpan.FromSeconds(GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Minutes.ToString("00") + ":" + System.TimeSpan.FromSeconds(GameManager.instance.targetTimes[GameManager.instance.currentLevel]).Seconds.ToString("00");
             summaryFailedLevel.text = "MISSION " + GameManager.instance.currentLevel;
 
             panelSummaryFailed.SetActive(true);

@@ -208,7 +208,7 @@ public class PaletaBehaviour : MonoBehaviour
 		{
 			SingletonBehaviour<GUIController>.instance.ShowCrateOnPlace();
 			crateRenderer.gameObject.SetActive(false);
-			pointerParticle.gameObject.SetActive(false);
+			pointerParticle.SetActive(false);
 			added = true;
 			SingletonBehaviour<ParkingArea>.instance.AddCollectedCrate();
 		}

@@ -100,7 +100,7 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
             }
             vehicleGhosts.Sort(delegate (GameObject x, GameObject y)
             {
-                return string.Compare(x.gameObject.name, y.gameObject.name);
+                return string.Compare(x.name, y.name);
             });
 
             // Ghosts are sorted by name, so child name order must match the selected car index. An
@@ -112,11 +112,11 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
 
         crates.Clear();
         palety.Clear();
-        foreach (PaletaBehaviour paletas in FindObjectsOfType<PaletaBehaviour>())
+        foreach (PaletaBehaviour paleta in FindObjectsOfType<PaletaBehaviour>())
         {
-            paletas.ResetCrate();
-            crates.Add(paletas.transform);
-            palety.Add(paletas);
+            paleta.ResetCrate();
+            crates.Add(paleta.transform);
+            palety.Add(paleta);
         }
 
         checkpointIdx = 0;
@@ -175,7 +175,7 @@ public class ParkingArea : SingletonBehaviour<ParkingArea>
     }
     public Transform CurrentCheckpoint()
     {
-        return checkpoints[checkpointIdx].transform;
+        return checkpoints[checkpointIdx];
     }
 
     void Update ()
