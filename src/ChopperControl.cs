@@ -67,20 +67,20 @@ public class ChopperControl : BaseVehicle
 		rigidbody.AddForce(-Physics.gravity * rigidbody.mass);
 		
 		// rotors
-		mainRotor.transform.Rotate(Vector3.up, mainRotorRotationSpeed, Space.Self);
 		// Rotor angles advance a fixed amount per physics step, not per second.
+		mainRotor.transform.Rotate(Vector3.up, mainRotorRotationSpeed, Space.Self);
 		tailRotor.transform.Rotate(Vector3.right, tailRotorRotationSpeed, Space.Self);
 		
 		// change height
-		climbing = Mathf.Lerp (climbing, SingletonBehaviour<TouchSteering>.instance.gasValue - SingletonBehaviour<TouchSteering>.instance.breakValue, Time.deltaTime * (2 + SingletonBehaviour<GameManager>.instance.settings.sensitivity / 2) );
 		// Climbing eases toward gas minus brake at a rate of 2 + sensitivity / 2 per second;
 		// sensitivity 4 gives a rate of 4.
+		climbing = Mathf.Lerp (climbing, SingletonBehaviour<TouchSteering>.instance.gasValue - SingletonBehaviour<TouchSteering>.instance.breakValue, Time.deltaTime * (2 + SingletonBehaviour<GameManager>.instance.settings.sensitivity / 2) );
 		rigidbody.MovePosition(rigidbody.position + climbing * Vector3.up * Time.fixedDeltaTime * climbingMultiplier);
 		
 		// engine sound
-		engineSound.volume = (0.8f + 0.1f * climbing + 0.1f * Mathf.Max(Mathf.Abs(headingPoint.x), Mathf.Abs(headingPoint.y))) * volumeMultiplier;
 		// Volume and pitch rise with climbing and with the larger stick axis. At full climb and
 		// full stick, pitch is 0.9 + 0.02 + 0.08 = 1.0, and volume is 1.0 before volumeMultiplier.
+		engineSound.volume = (0.8f + 0.1f * climbing + 0.1f * Mathf.Max(Mathf.Abs(headingPoint.x), Mathf.Abs(headingPoint.y))) * volumeMultiplier;
 		engineSound.pitch = 0.9f + 0.02f * climbing + 0.08f * Mathf.Max(Mathf.Abs(headingPoint.x), Mathf.Abs(headingPoint.y));
 	}
 

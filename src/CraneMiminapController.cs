@@ -73,7 +73,7 @@ public class CraneMiminapController : MonoBehaviour {
         }
 
         transform.localRotation = Quaternion.Euler(0f,0f,SingletonBehaviour<VehicleManager>.instance.currentVehicle.transform.rotation.eulerAngles.y);
-        // This is the opposite of the vehicle yaw applied on line 67.
+        // This is the opposite of the vehicle yaw applied to this transform above.
         cranbodyreal.localRotation = Quaternion.Euler(0f,0f,-SingletonBehaviour<VehicleManager>.instance.currentVehicle.transform.rotation.eulerAngles.y);
 
         for (int i = cratesInVicinity.Count - 1; i >= 0; --i) {
